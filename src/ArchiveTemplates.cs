@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using BRATEZA.ResourceHandler;
 using BRATEZA.ExceptionHandler;
 using BRATEZA.GlobalSettings;
 using BRATEZA.UTIL;

@@ -11,6 +11,7 @@ using BRATEZA.ExceptionHandler;
 using BRATEZA.DataBaseManager;
 using BRATEZA.DataStorage;
 using BRATEZA.ConfigurationSettings;
+using BRATEZA.UTIL;
 
 namespace BRATEZA.Archive
 {
@@ -351,9 +352,9 @@ namespace BRATEZA.Archive
 			{
 				if (oPanelDataRow[0][i] is DateTime)
 				{
-					// Dates are written in a fixed day-first format so the text does not depend on
-					// the machine's culture.
-					dateValue = ((DateTime)oPanelDataRow[0][i]).ToString("dd/MM/yyyy HH:mm:ss");
+					// Dates are written in the fixed "M/d/yyyy h:mm:ss tt" format that CImportDSF
+					// reads, so the text does not depend on the machine's culture.
+					dateValue = ((DateTime)oPanelDataRow[0][i]).ToString("M/d/yyyy h:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
 					strBuilder.Append(dateValue + m_sDelimiterPanel);
 				}
 				else
@@ -374,6 +375,11 @@ namespace BRATEZA.Archive
 
 		public void SetPIFData(int iIndex, byte[] byPifData)
 		{
+			m_oArrayPanelInfo[iIndex].PifData.byArray = byPifData;
+			m_oArrayPanelInfo[iIndex].PifData.Size = byPifData.Length;
+			m_oArrayTOCEntry[m_iTOCIndex].key = "DATABASE;PIFDATA;" 
+				+ m_oArrayPanelInfo[iIndex].PanelData.sGUID;
+			AddToTOC(m_iTOCIndex++, m_oArrayPanelInfo[iIndex], byPifData.Length); 
 		}
 
 		public void SetPanelNotes(int iIndex, object oPanelData)
@@ -428,8 +434,9 @@ namespace BRATEZA.Archive
 				m_oArrayPanelAccount[m_iAccountIndex].byArray = ascii.GetBytes(strBuilder.ToString());
 				m_oArrayPanelAccount[m_iAccountIndex].SizeofPanelData = m_oArrayPanelAccount[m_iAccountIndex].byArray.Length;
 
+				// The account number makes the key unique when a panel has several accounts.
 				m_oArrayTOCEntry[m_iTOCIndex].key = "DATABASE;PANEL-ACCOUNT;" 
-					+ m_oArrayPanelAccount[m_iAccountIndex].sGUID;
+					+ m_oArrayPanelAccount[m_iAccountIndex].sGUID + ";" + m_iAccountIndex;
 				AddToTOC(m_iTOCIndex++, m_oArrayPanelAccount[m_iAccountIndex], m_oArrayPanelAccount[m_iAccountIndex].SizeofPanelData); 
 				m_iAccountIndex++;
 			}
@@ -446,7 +453,7 @@ namespace BRATEZA.Archive
 		}
 
 		/// <summary>
-		/// Writes blocks in this order: each panel's data, its notes, then its accounts. The
+		/// Writes blocks in this order: each panel's data, its data file, its notes, then its accounts. The
 		/// offsets from AddToTOC hold only if the calls were made in that same order and every
 		/// account belongs to a panel that was exported.
 		/// </summary>
@@ -491,6 +498,10 @@ namespace BRATEZA.Archive
 			{
 				String sPanelGUId = m_oArrayPanelInfo[i].PanelData.sGUID;
 				writerObject.Write(m_oArrayPanelInfo[i].PanelData.byArray);
+				if (m_oArrayPanelInfo[i].PifData.byArray != null)
+				{
+					writerObject.Write(m_oArrayPanelInfo[i].PifData.byArray);
+				}
 				if (m_oArrayPanelInfo[i].PanelNotes.byArray != null)
 				{
 					writerObject.Write(m_oArrayPanelInfo[i].PanelNotes.byArray);

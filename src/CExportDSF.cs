@@ -7,7 +7,6 @@ using System.IO;
 using BRATEZA.BRATEZAControls;
 using BRATEZA.DataBaseManager;
 using BRATEZA.ConfigurationSettings;
-using BRATEZA.ExceptionHandling;
 using BRATEZA.GlobalSettings;
 using BRATEZA.UTIL;
 namespace BRATEZA.Archive

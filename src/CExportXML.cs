@@ -91,6 +91,7 @@ namespace BRATEZA.Archive
     {
         public long Offset;
         public int Size;
+        public byte[] byArray;
     };
    
     //Menu Descriptor to have Index and Offset of the table data  
@@ -960,9 +961,9 @@ namespace BRATEZA.Archive
 
                 m_MyXmlWriter.WriteEndElement();
                 m_MyXmlWriter.Flush();
-                string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_15", "No. of Time Window records  backed up: ") + " " + nRecordsCount.ToString();
+                string sNoOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_15", "No. of Time Window records  backed up: ") + " " + nRecordsCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
-                                                   (eActivityTypesID.DatabaseExported, LoggedUser, sNumOfRecords);
+                                                   (eActivityTypesID.DatabaseExported, LoggedUser, sNoOfRecords);
             }
             catch (Exception Ex)
             {

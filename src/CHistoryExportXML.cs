@@ -33,9 +33,9 @@ namespace BRATEZA.Archive
         {
             try
             {
-                // The check is case-sensitive, so only names ending in upper-case "XML" take the
-                // XML path. Every other name, including one ending in ".xml", is written as CSV.
-                if (sExportFileName.EndsWith("XML"))
+                // Names ending in "XML", in any case, take the XML path. Every other name is
+                // written as CSV.
+                if (sExportFileName.EndsWith("XML", StringComparison.OrdinalIgnoreCase))
                 {
                     ExportHistoryXML(sExportFileName);
                 }

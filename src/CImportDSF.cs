@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Data;
-using Interop.ViperTLB;
 using BRATEZA.UTIL;
-using BRATEZA.Configuration;
 using BRATEZA.DataStorage;
 using BRATEZA.DataBaseManager;
 using BRATEZA.GlobalSettings;
@@ -376,6 +374,7 @@ namespace BRATEZA.Archive
                             sPifDefinition = dtPanelType.Rows[0]["PifDefinition"].ToString();
 
                             string sDescription = document.Description;
+                            document.ReadPifData(sPifFileName);
 
                             m_oViperLegacy.ImportRAMII(sFileName, (int)document.PanelType,
                                                          sPifFileName, sPifDefinition, ref sDescription,

@@ -12,6 +12,7 @@ using BRATEZA.ConfigurationSettings;
 using BRATEZA.ExceptionHandler;
 using BRATEZA.GlobalSettings;
 using BRATEZA.Encryption;
+using BRATEZA.UTIL;
 
 namespace BRATEZA.Archive
 {
@@ -435,7 +436,7 @@ namespace BRATEZA.Archive
                     ReadTillString(oXmlTextReader, "PanelNotes");
 
                     // At least one note element is expected. WritePanelNotes ignores one whose
-                    // type is empty, and the loop ends when two reads later the reader is no
+                    // type is empty, and the loop ends when three reads later the reader is no
                     // longer on a PanelNotes node.
                     do
                     {
@@ -451,16 +452,16 @@ namespace BRATEZA.Archive
 
                         WritePanelNotes(strPanelData, strOrigPnlName);
 
-                        // This skips the closing tag and the whitespace, two nodes, to reach the
-                        // next sibling.
-                        ReadLines(oXmlTextReader, 2);
+                        // This skips the closing tag and the whitespace around it, three nodes, to
+                        // reach the next sibling.
+                        ReadLines(oXmlTextReader, 3);
 
                     } while (oXmlTextReader.Name == "PanelNotes");
 
                     ReadTillString(oXmlTextReader, "Account");
 
-                    // Account entries take three reads between records, one more than notes, to
-                    // match the exporter layout.
+                    // Account entries take three reads between records, as notes do, to match the
+                    // exporter layout.
                     do
                     {
                         oXmlTextReader.Read();
