@@ -79,26 +79,5 @@ namespace BRATEZA.Archive.Tests
             Assert.Contains("No data to export", m_oMessages);
         }
         #endregion
-
-        #region Helpers
-        /// <summary>
-        /// One event of a panel, through the program's database manager.
-        /// </summary>
-        public static void AddHistory(string sPanelGuid, string sPanelName, string sEventName, DateTime dtEventDate)
-        {
-            CHistoryData oHistory = CHistoryData.Create();
-            oHistory.HistoryID = CUtility.GetGUID();
-            oHistory.EventID = 1;
-            oHistory.EventDate = dtEventDate;
-            oHistory.PanelGUID = sPanelGuid;
-            oHistory.PanelName = sPanelName;
-            oHistory.EventName = sEventName;
-            oHistory.AccountNum = "1234";
-            oHistory.AreaNum = "2";
-            oHistory.Details = "Door 1";
-            oHistory.CreateDate = dtEventDate;
-            CDatabaseManager.GetInstance().InsertRecord(DataType.HISTORY, oHistory);
-        }
-        #endregion
     }
 }

@@ -103,6 +103,25 @@ namespace BRATEZA.Archive.Tests
         }
 
         /// <summary>
+        /// One event of a panel, through the program's database manager.
+        /// </summary>
+        protected static void AddHistory(string sPanelGuid, string sPanelName, string sEventName, DateTime dtEventDate)
+        {
+            CHistoryData oHistory = CHistoryData.Create();
+            oHistory.HistoryID = CUtility.GetGUID();
+            oHistory.EventID = 1;
+            oHistory.EventDate = dtEventDate;
+            oHistory.PanelGUID = sPanelGuid;
+            oHistory.PanelName = sPanelName;
+            oHistory.EventName = sEventName;
+            oHistory.AccountNum = "1234";
+            oHistory.AreaNum = "2";
+            oHistory.Details = "Door 1";
+            oHistory.CreateDate = dtEventDate;
+            CDatabaseManager.GetInstance().InsertRecord(DataType.HISTORY, oHistory);
+        }
+
+        /// <summary>
         /// The rows of a table of the program's database manager that match a DataTable filter.
         /// </summary>
         protected DataRow[] Rows(TableType eTable, string sFilter)

@@ -199,7 +199,7 @@ namespace BRATEZA.Archive.Tests
         [Fact]
         public void HistoryArchiveIsNotImported()
         {
-            CHistoryTests.AddHistory(AddShop(), "Shop", "Alarm", new DateTime(2024, 5, 6, 7, 8, 9));
+            AddHistory(AddShop(), "Shop", "Alarm", new DateTime(2024, 5, 6, 7, 8, 9));
             string sFile = WorkFile("history.xml");
             Run(new[] { "export-history", sFile });
 
@@ -257,7 +257,7 @@ namespace BRATEZA.Archive.Tests
             oWindow.DayOfWeek = 127;
             CDatabaseManager.GetInstance().InsertRecord(DataType.TIMEWINDOW, oWindow);
             string sShop = Rows(TableType.PanelViewTable, "Name = 'Shop'")[0]["GUID"].ToString();
-            CHistoryTests.AddHistory(sShop, "Shop", "Alarm", new DateTime(2024, 5, 6, 7, 8, 9));
+            AddHistory(sShop, "Shop", "Alarm", new DateTime(2024, 5, 6, 7, 8, 9));
         }
 
         private static XmlDocument Load(string sFile)

@@ -20,7 +20,6 @@ namespace BRATEZA.BRATEZAControls
         private ChangeImportPanelNameResults m_eResult = ChangeImportPanelNameResults.Cancel;
         private Label m_oMessageLabel;
         private TextBox m_oNameTextBox;
-        private Button m_oOkButton;
 
         #endregion
 
@@ -50,14 +49,12 @@ namespace BRATEZA.BRATEZAControls
             m_oNameTextBox.Location = new Point(12, 58);
             m_oNameTextBox.Size = new Size(336, 20);
             m_oNameTextBox.Text = sPanelName;
-            m_oNameTextBox.TextChanged += OnNameChanged;
             Controls.Add(m_oNameTextBox);
 
-            m_oOkButton = AddButton("OK", ChangeImportPanelNameResults.Ok, 30);
+            AcceptButton = AddButton("OK", ChangeImportPanelNameResults.Ok, 30);
             AddButton("Skip", ChangeImportPanelNameResults.Skip, 111);
             AddButton("Skip All", ChangeImportPanelNameResults.SkipAll, 192);
             CancelButton = AddButton("Cancel", ChangeImportPanelNameResults.Cancel, 273);
-            AcceptButton = m_oOkButton;
             ShowMessage();
         }
 
@@ -141,11 +138,6 @@ namespace BRATEZA.BRATEZAControls
         {
             m_eResult = (ChangeImportPanelNameResults)((Button)sender).Tag;
             Close();
-        }
-
-        private void OnNameChanged(object sender, EventArgs e)
-        {
-            m_oOkButton.Enabled = m_oNameTextBox.Text.Trim().Length > 0;
         }
 
         #endregion

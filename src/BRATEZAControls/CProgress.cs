@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -60,14 +59,14 @@ namespace BRATEZA.BRATEZAControls
         }
 
         /// <summary>
-        /// The position of the progress bar, kept within its maximum.
+        /// The position of the progress bar.
         /// </summary>
         public int ProgressValue
         {
             get { return m_oProgressBar.Value; }
             set
             {
-                m_oProgressBar.Value = Math.Min(value, m_oProgressBar.Maximum);
+                m_oProgressBar.Value = value;
                 Application.DoEvents();
             }
         }
