@@ -376,7 +376,6 @@ namespace BRATEZA.Archive
 		public void SetPIFData(int iIndex, byte[] byPifData)
 		{
 			m_oArrayPanelInfo[iIndex].PifData.byArray = byPifData;
-			m_oArrayPanelInfo[iIndex].PifData.Size = byPifData.Length;
 			m_oArrayTOCEntry[m_iTOCIndex].key = "DATABASE;PIFDATA;" 
 				+ m_oArrayPanelInfo[iIndex].PanelData.sGUID;
 			AddToTOC(m_iTOCIndex++, m_oArrayPanelInfo[iIndex], byPifData.Length); 

@@ -127,7 +127,7 @@ namespace BRATEZA.Archive
 								return DialogResult.OK; 
 							}
 
-                    // An existing site with this product ID cancels the whole RAM2 import.
+                    // A product ID with no site defined for it cancels the whole RAM2 import.
                     bDuplicate = CDatabaseManager.GetInstance().
                                       CheckDuplicateRecord(TableType.SITE_TABLE, document.ProductID);
 						  
