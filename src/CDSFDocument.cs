@@ -880,32 +880,36 @@ namespace BRATEZA.Archive
 
 		public void ReadPifData(string sNewPIFFile)
 		{
-			System.Text.ASCIIEncoding objEncoding = new System.Text.ASCIIEncoding();
-			byte[] byPifData = objEncoding.GetBytes( m_oDSFDATA["PIF"].ToString());
+			// The block is read again as bytes, because its ASCII text in m_oDSFDATA has every
+			// byte of 128 or more turned into '?'.
+			STOCEntry oPifEntry = (STOCEntry)m_oTOCEntry["PIF"];
+			m_oBinaryReader.BaseStream.Seek(oPifEntry.Offset - 1, SeekOrigin.Begin);
+			byte[] byPifData = m_oBinaryReader.ReadBytes(DataLength(oPifEntry.ItemNo));
 			string sDBDir = CGlobalSettings.GetDataBaseFolder();
 			System.IO.FileInfo objFile = new System.IO.FileInfo(sDBDir + sNewPIFFile);
-			System.IO.FileStream objFileStream  = objFile.Create(); 
-			System.IO.BinaryWriter objBinaryWriter = new System.IO.BinaryWriter(objFileStream);
-			switch (ProductID)
+			using (System.IO.FileStream objFileStream  = objFile.Create())
 			{
-                case (int)ENUM_PANEL_TYPE.SK1000:
-				case (int)ENUM_PANEL_TYPE.SK2000:
-				case (int)ENUM_PANEL_TYPE.VIP:
-				case (int)ENUM_PANEL_TYPE.VISTA: 
-				case (int)ENUM_PANEL_TYPE.ALL_SK:
-				case (int)ENUM_PANEL_TYPE.VISTA_128:
-					// For these products, the first two data bytes are replaced by two zero bytes,
-					// and the trailing byte is dropped. This needs at least 3 bytes of data.
-					byte[] unusedHeader = new byte[2];
-					objBinaryWriter.Write(unusedHeader, 0, 2);
-					objBinaryWriter.Write(byPifData, 2, byPifData.Length - 3); 
-					break;
-                default:
-					//The last byte of pif data read from dsf file has a ^Z as last byte this needs to be removed. 
-					objBinaryWriter.Write(byPifData,0, byPifData.Length - 1);
-					break;
+				System.IO.BinaryWriter objBinaryWriter = new System.IO.BinaryWriter(objFileStream);
+				switch (ProductID)
+				{
+	                case (int)ENUM_PANEL_TYPE.SK1000:
+					case (int)ENUM_PANEL_TYPE.SK2000:
+					case (int)ENUM_PANEL_TYPE.VIP:
+					case (int)ENUM_PANEL_TYPE.VISTA: 
+					case (int)ENUM_PANEL_TYPE.ALL_SK:
+					case (int)ENUM_PANEL_TYPE.VISTA_128:
+						// For these products, the first two data bytes are replaced by two zero bytes,
+						// and the trailing byte is dropped. This needs at least 3 bytes of data.
+						byte[] unusedHeader = new byte[2];
+						objBinaryWriter.Write(unusedHeader, 0, 2);
+						objBinaryWriter.Write(byPifData, 2, byPifData.Length - 3); 
+						break;
+	                default:
+						//The last byte of pif data read from dsf file has a ^Z as last byte this needs to be removed. 
+						objBinaryWriter.Write(byPifData,0, byPifData.Length - 1);
+						break;
+				}
 			}
-			objFileStream.Close();
 		}
 
 		/// <summary>

@@ -207,9 +207,8 @@ namespace BRATEZA.Archive
                 // sections follow after them, each inside RPS.
                 ExportEnterpriseData();
 
-                // Each backup section catches its own exceptions and shows them in a message box.
-                // One failing section does not stop the rest, and the completion message still
-                // appears.
+                // Each backup section shows its own exception in a message box and passes it on,
+                // so a failing section stops the backup, which is then reported as failed.
                 if (BackUp)
                 {
                     ExportOperatorData();
@@ -253,6 +252,9 @@ namespace BRATEZA.Archive
                 // path, so it is checked before being closed here.
                 if (m_oProgress != null)
                     m_oProgress.Close();
+                // The writer is closed so that the export file is not left open.
+                if (m_MyXmlWriter != null)
+                    m_MyXmlWriter.Close();
 
                 if (BackUp)
                 {
@@ -278,16 +280,15 @@ namespace BRATEZA.Archive
                                               FileMode.Open, FileAccess.Read));
 
             // The stream length is cast to int, so the whole .pif file is read into memory in a
-            // single array. An empty file gives size 0 and a string holding only the terminator.
+            // single array. An empty file gives size 0 and an empty string.
             size = (int)r.BaseStream.Length;
             Bytes = new byte[size];    // Make a byte array to hold the file content
             r.Read(Bytes, 0, size);
             r.Close();
             // Convert binary value to Hex.
             int low, high;
-            // The array holds two characters per byte plus one terminator slot. Because of that
-            // '\0', the text appended to m_sPIFData carries one extra character beyond the hex
-            // digits.
+            // The array holds two characters per byte plus one terminator slot. The '\0' is not
+            // appended to m_sPIFData, since it is not a legal character in XML text.
             char[] HexArray = new char[size * 2 + 1];
             int i = 0;
             for (int ByteLoop = 0; ByteLoop < size; ByteLoop++)
@@ -310,7 +311,7 @@ namespace BRATEZA.Archive
             // appending. Without this, one panel's PIF hex would run straight into the next
             // panel's.
             m_sPIFData.Remove(0, m_sPIFData.Length);
-            m_sPIFData.Append(HexArray);
+            m_sPIFData.Append(HexArray, 0, i);
             
         }
 
@@ -516,13 +517,13 @@ namespace BRATEZA.Archive
         private void ExportPanelNotes(DataRow oPanelNote, int nPanelNoteCount)
         {
             m_MyXmlWriter.WriteStartElement("PanelNotes");
-            // m_bFirstPanelNote starts out true and is never cleared in this class. As a result,
-            // every PanelNotes element carries the PanelNoteCount attribute, not just the first
-            // one.
+            // StartPanelExport sets m_bFirstPanelNote before each panel's notes, so only the
+            // first PanelNotes element of a panel carries the PanelNoteCount attribute.
             if (m_bFirstPanelNote)
             {
                 m_MyXmlWriter.WriteAttributeString("PanelNoteCount",
                                         nPanelNoteCount.ToString());
+                m_bFirstPanelNote = false;
             }
             string[] PNNodeNames = Enum.GetNames(typeof(PanelNotes));
             FillXMLData(PNNodeNames, oPanelNote);
@@ -536,10 +537,8 @@ namespace BRATEZA.Archive
             GetPifData(oDataRow["PIFDataFile"].ToString());
             m_MyXmlWriter.WriteStartElement("PifData");
 
-	        // The hex string is always an odd length because of the trailing '\0' added in
-	        // GetPifData, so halving it with integer division gives the file's byte count. For
-	        // example, a 3-byte file gives 6 hex characters plus the terminator, 7 in all, and 7 /
-	        // 2 = 3.
+	        // The hex string holds two characters per byte, so halving it gives the file's byte
+	        // count. For example, a 3-byte file gives 6 hex characters, and 6 / 2 = 3.
 	        int length = m_sPIFData.Length/2;
 	        m_MyXmlWriter.WriteElementString(PifData.Length.ToString(), length.ToString());
             m_MyXmlWriter.WriteElementString(PifData.PifBinToHexData.ToString(), m_sPIFData.ToString());
@@ -657,6 +656,7 @@ namespace BRATEZA.Archive
                 // children, so every Panel has the same child elements.
                 if (panelNotes.Length > 0)
                 {
+                    m_bFirstPanelNote = true;
                     foreach (System.Data.DataRow oPNDataRow in panelNotes)
                     {
                      
@@ -756,6 +756,7 @@ namespace BRATEZA.Archive
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
+                throw;
             }
 
         }
@@ -799,6 +800,7 @@ namespace BRATEZA.Archive
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
+                throw;
             }
 
         }
@@ -856,6 +858,7 @@ namespace BRATEZA.Archive
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
+                throw;
             }
 
         }
@@ -912,6 +915,7 @@ namespace BRATEZA.Archive
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
+                throw;
             }
 
         }
@@ -968,6 +972,7 @@ namespace BRATEZA.Archive
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
+                throw;
             }
 
         }
@@ -1010,6 +1015,7 @@ namespace BRATEZA.Archive
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message);
+                throw;
             }
 
         }

@@ -35,18 +35,20 @@ namespace BRATEZA.Archive
             {
                 // Names ending in "XML", in any case, take the XML path. Every other name is
                 // written as CSV.
+                bool bExported;
                 if (sExportFileName.EndsWith("XML", StringComparison.OrdinalIgnoreCase))
                 {
-                    ExportHistoryXML(sExportFileName);
+                    bExported = ExportHistoryXML(sExportFileName);
                 }
                 else
                 {
-                    ExportHistoryCSV(sExportFileName);
+                    bExported = ExportHistoryCSV(sExportFileName);
                 }
-                // This message appears whenever the chosen export method returns without throwing.
-                CMessageBox.Show(m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_1", "History Export Complete"),
-                                 m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_4", "History Export"),
-                                 MessageBoxButtons.OK, MessageBoxIcon.Information);
+                // This message appears only when the chosen export method wrote its file.
+                if (bExported)
+                    CMessageBox.Show(m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_1", "History Export Complete"),
+                                     m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_4", "History Export"),
+                                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception exp)
             {
@@ -60,20 +62,22 @@ namespace BRATEZA.Archive
         /// Exports the history data to an XML file
         /// </summary>
         /// <param name="sExportFileName">Name of the file where the data is to be saved</param>
+        /// <returns>False when there was no data or the template was not valid</returns>
 
-        private void ExportHistoryXML(string sExportFileName)
+        private bool ExportHistoryXML(string sExportFileName)
         {
 				CProgress oProgress = new CProgress();
             try
             {
 					// A non-empty filter gets the "Where " prefix added before it is passed to the
-					// database manager as the condition text.
+					// database manager as the condition text. The filter itself is left as set.
+					string sCondition = m_sFilterString;
 					if(m_sFilterString != "")
 					{
-							m_sFilterString = "Where " + m_sFilterString;
+							sCondition = "Where " + m_sFilterString;
 					}
                 CDatabaseManager oDBManager = CDatabaseManager.GetInstance();
-					DataTable dtHistory = oDBManager.GetDataTable(TableType.HISTORY_TABLE, ConditionType.NONE, m_sFilterString);
+					DataTable dtHistory = oDBManager.GetDataTable(TableType.HISTORY_TABLE, ConditionType.NONE, sCondition);
                 DataRow[] dtRowsHistory = dtHistory.Select("");
 
                 // With no matching rows, the export stops here, before the progress window is
@@ -83,7 +87,7 @@ namespace BRATEZA.Archive
                     CMessageBox.Show(m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_3", "No data to export"),
                                      m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_4", "History Export"),
                                      MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    return;
+                    return false;
                 }
 					oProgress.Text = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_5", "History Export to XML"); ;
 					oProgress.ProgressText = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_6", "Exporting to XML...");
@@ -99,6 +103,7 @@ namespace BRATEZA.Archive
 					// entity referenced by the template file.
 					xmlReader.XmlResolver = null;
 					xmlDoc.Load(xmlReader);
+					xmlReader.Close();
                 XmlNode xmlNode = xmlDoc.DocumentElement;
 					// A template with any other root is rejected and no file is written. The
 					// progress window stays open until the catch or the end of the method, because
@@ -108,7 +113,7 @@ namespace BRATEZA.Archive
 						CMessageBox.Show(m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_7", "Not a valid History.def file"),
 							m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_4", "History Export"),
 							MessageBoxButtons.OK, MessageBoxIcon.Warning);
-						return;
+						return false;
 					}
 
 					int iTotalRows = dtRowsHistory.Length;
@@ -200,6 +205,7 @@ namespace BRATEZA.Archive
 					xmlDoc.Save(sExportFileName);
 				  oProgress.Close();
 				  oProgress = null;
+				  return true;
             }
             catch (Exception exp)
             {
@@ -209,6 +215,7 @@ namespace BRATEZA.Archive
 						oProgress.Close();
 					}
 					CErrorLog.GetInstance().ShowMessage(exp);
+					throw;
             }
         }
 
@@ -216,27 +223,30 @@ namespace BRATEZA.Archive
         /// Exports the history data to a CSV file
         /// </summary>
         /// <param name="sExportFileName">Name of the file where the data is to be saved</param>
+        /// <returns>False when there was no data</returns>
 
-        private void ExportHistoryCSV(string sExportFileName)
+        private bool ExportHistoryCSV(string sExportFileName)
         {
 				CProgress oProgress = new CProgress();
+				StreamWriter historyExport = null;
             try
             {
+					string sCondition = m_sFilterString;
 					if(m_sFilterString != "")
 					{
-							m_sFilterString = "Where " + m_sFilterString;
+							sCondition = "Where " + m_sFilterString;
 					}
                 CDatabaseManager oDBManager = CDatabaseManager.GetInstance();
 					// This path passes ConditionType.EQUAL, while the XML path passes
 					// ConditionType.NONE, with the same filter text.
-					DataTable dtHistory = oDBManager.GetDataTable(TableType.HISTORY_TABLE, ConditionType.EQUAL, m_sFilterString);
+					DataTable dtHistory = oDBManager.GetDataTable(TableType.HISTORY_TABLE, ConditionType.EQUAL, sCondition);
                 DataRow[] dtRowsHistory = dtHistory.Select("");
                 if (dtRowsHistory.Length == 0)
                 {
                     CMessageBox.Show(m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_3", "No data to export"),
                                      m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_4", "History Export"),
                                      MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    return;
+                    return false;
                 }
 					oProgress.Text = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_5", "History Export to XML"); ;
 					oProgress.ProgressText = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_6", "Exporting to XML...");
@@ -246,7 +256,7 @@ namespace BRATEZA.Archive
 
 					// FileMode.Create truncates an existing file of the same name.
 					FileStream fileHistory = new FileStream(sExportFileName, FileMode.Create, FileAccess.Write);
-					StreamWriter historyExport = new StreamWriter(fileHistory);
+					historyExport = new StreamWriter(fileHistory);
 
 					String sRecord = "";
 
@@ -323,6 +333,7 @@ namespace BRATEZA.Archive
                 fileHistory.Close();
 					oProgress.Close();		
 					oProgress = null;
+					return true;
             }
             catch (Exception exp)
             {
@@ -331,7 +342,13 @@ namespace BRATEZA.Archive
 					{
 						oProgress.Close();
 					}
+					// The writer is closed so that the export file is not left open.
+					if(null != historyExport)
+					{
+						historyExport.Close();
+					}
 					CErrorLog.GetInstance().ShowMessage(exp);
+					throw;
             }
         }
 

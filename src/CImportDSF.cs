@@ -199,7 +199,9 @@ namespace BRATEZA.Archive
 					{
 						// The loop repeats until the duplicate check returns true or the panel is
 						// skipped. Each time the check returns false, the user is asked for a new
-						// name, and the next pass checks that name.
+						// name, and the next pass checks that name. The name in the file is kept
+						// for the "imported as" log lines.
+						string sOrigPanelName = sNewPanelName;
 						do
                     {   
                         if (!document.IsRam2Import)
@@ -393,11 +395,11 @@ namespace BRATEZA.Archive
                             {
                                 if (!Restore)
                                 {
-                                    impFile.WriteLine("\t\tThe Panel " + sNewPanelName + " was imported as " + sNewName + ".");
+                                    impFile.WriteLine("\t\tThe Panel " + sOrigPanelName + " was imported as " + sNewName + ".");
                                 }
                                 else
                                 {
-                                    impFile.WriteLine("\t\tThe Panel " + sNewPanelName + " was restored as " + sNewName + ".");
+                                    impFile.WriteLine("\t\tThe Panel " + sOrigPanelName + " was restored as " + sNewName + ".");
                                 }
                             }
                             else if (!Restore)
@@ -421,7 +423,7 @@ namespace BRATEZA.Archive
 
                             if (bDuplicateGUID && bDuplicate)
                             {
-                                impFile.WriteLine("\t\tThe Template " + sNewPanelName + " was imported as " + sNewName + ".");
+                                impFile.WriteLine("\t\tThe Template " + sOrigPanelName + " was imported as " + sNewName + ".");
                             }
                             else
                             {
@@ -648,10 +650,11 @@ namespace BRATEZA.Archive
             // The PIF file is created, or truncated, inside the database folder through the
             // containment check below.
             FileInfo info = new FileInfo(GetPathInDataBaseFolder(sPifFileName));
-            FileStream file = info.Create();
-            BinaryWriter write = new BinaryWriter(file);
-            write.Write(bPifInfo, 0, bPifInfo.Length - 1);
-            file.Close();
+            using (FileStream file = info.Create())
+            {
+                BinaryWriter write = new BinaryWriter(file);
+                write.Write(bPifInfo, 0, bPifInfo.Length - 1);
+            }
         }
 
         /// <summary>

@@ -197,9 +197,9 @@ namespace BRATEZA.Archive
                     try
                     {
                         ValidXMLtoImport = true;
-                        // The array is reused across panels. If a record ends early, the catch
-                        // stops the loop, and the entries not read keep the values from the
-                        // previous panel.
+                        // The array is reused across panels. A record that ends early is passed
+                        // on to the outer catch, so no panel is imported with the values left
+                        // from the previous one.
                         for (int i = 0; i < nParamListCount; i++)
                         {
                             strFieldData[i] = ReadNextElement(oXmlTextReader);
@@ -207,6 +207,7 @@ namespace BRATEZA.Archive
                     }
                     catch
                     {
+                        throw;
                     }
 
                     string typeId = strFieldData[1];
@@ -238,10 +239,14 @@ namespace BRATEZA.Archive
                         continue;
                     }
 
-                    // In a do-while, continue jumps to the condition. The loop goes on only if the
-                    // reader already sits on a node named Panel.
+                    // In a do-while, continue jumps to the condition, so the reader is first moved
+                    // past the closing Panel tag, as for a restricted panel above.
                     if (strFieldData[0] == "") // dbrecord id
+                    {
+                        ReadTillString(oXmlTextReader, "Panel");
+                        ReadLines(oXmlTextReader, 2);
                         continue;
+                    }
 
                     string strOrigPnlName = "";
 

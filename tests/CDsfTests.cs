@@ -18,6 +18,10 @@ namespace BRATEZA.Archive.Tests
     {
         #region Data Members
         private static readonly byte[] DATA = { 1, 2, 3, 0, 255, 10 };
+        /// <summary>
+        /// One byte a character, so that a block can hold any byte.
+        /// </summary>
+        private static readonly Encoding LATIN1 = Encoding.GetEncoding(28591);
         #endregion
 
         #region Jobs
@@ -114,7 +118,7 @@ namespace BRATEZA.Archive.Tests
             DataRow oPanel = Rows(TableType.PanelViewTable, "Name = 'Ram Shop'")[0];
             Assert.Equal("17", oPanel["PanelType"].ToString());
             Assert.Equal("RX-1", oPanel["Description"]);
-            Assert.Equal(Encoding.ASCII.GetBytes("PANELDATA"), DataFile(oPanel));
+            Assert.Equal(LATIN1.GetBytes("PANELDATA\u00c8"), DataFile(oPanel));
             // The imported panel exports again.
             Assert.Equal(0, Run(new[] { "export-dsf", WorkFile("again.dsf"), oPanel["GUID"].ToString() }));
             Assert.Contains("Export Complete", m_oMessages);
@@ -193,7 +197,7 @@ namespace BRATEZA.Archive.Tests
             Assert.Equal(0, Run(new[] { "import-dsf", sFile }, "OK=A2", "Skip", "Skip All"));
             Assert.Contains("OK: imported 1, skipped 2, restricted 0", m_sOutput);
             Assert.Single(Rows(TableType.PanelViewTable, "Name = 'A2'"));
-            Assert.Contains("The Panel A2 was imported as A2.", ImportLog());
+            Assert.Contains("The Panel A was imported as A2.", ImportLog());
             Assert.Contains("The import of Panel B was skipped.", ImportLog());
 
             Assert.Equal(1, Run(new[] { "import-dsf", sFile }, "Cancel"));
@@ -228,7 +232,7 @@ namespace BRATEZA.Archive.Tests
         private static string[] Ram2Entries(string sName)
         {
             return new[] { "Account Title", sName, "ProductID", "900", "PanelType", "Ram Panel", "MasterRx#", "RX-1",
-                "Street Name", "Main Street", "PIF", "PANELDATA\u001a", "System_Notes", "", "VERSIONINFO", "RAM2" };
+                "Street Name", "Main Street", "PIF", "PANELDATA\u00c8\u001a", "System_Notes", "", "VERSIONINFO", "RAM2" };
         }
 
         /// <summary>
@@ -251,7 +255,7 @@ namespace BRATEZA.Archive.Tests
                 oWriter.Write(iOffset);
                 for (int iIndex = 0; iIndex < iCount; iIndex++)
                 {
-                    oWriter.Write(Encoding.ASCII.GetBytes(sEntries[2 * iIndex + 1]));
+                    oWriter.Write(LATIN1.GetBytes(sEntries[2 * iIndex + 1]));
                 }
                 for (int iIndex = 0; iIndex < iCount; iIndex++)
                 {

@@ -37,12 +37,18 @@ namespace BRATEZA.Archive.Tests
             Assert.Equal(1, oXml.SelectNodes("/RPS/Panels/Panel").Count);
             Assert.Equal("Shop", oXml.SelectSingleNode("//PanelData/Name").InnerText);
             Assert.Equal("6", oXml.SelectSingleNode("//PifData/Length").InnerText);
-            Assert.StartsWith("01020300FF0A", oXml.SelectSingleNode("//PifData/PifBinToHexData").InnerText);
+            Assert.Equal("01020300FF0A", oXml.SelectSingleNode("//PifData/PifBinToHexData").InnerText);
             Assert.Equal(2, oXml.SelectNodes("//PanelNotes").Count);
             Assert.Equal("1002", oXml.SelectNodes("//AccountInfo/Account/AccountID")[1].InnerText);
             Assert.Equal("7", oXml.SelectSingleNode("//UOMPanelSettings/ActionMask").InnerText);
             Assert.Equal("07/03/2020 13:05:00", oXml.SelectSingleNode("//PanelData/CreateDate").InnerText);
             Assert.Contains("Export Complete", m_oMessages);
+
+            // A failed export leaves no file open: the next export into the same file succeeds.
+            File.Delete(m_sDataBaseFolder + sShop + ".dat");
+            Assert.Equal(1, Run(new[] { "export-xml", sFile, sShop }));
+            File.WriteAllBytes(m_sDataBaseFolder + sShop + ".dat", DATA);
+            Assert.Equal(0, Run(new[] { "export-xml", sFile, sShop }));
         }
 
         [Fact]
@@ -68,6 +74,11 @@ namespace BRATEZA.Archive.Tests
             Assert.Equal("Night", oXml.SelectSingleNode("/RPS/TimeWindows/TimeWindowData/Name").InnerText);
             Assert.Equal("Installer", oXml.SelectSingleNode("/RPS/Security/SecurityData/SecurityName").InnerText);
             Assert.Contains("Backup Complete", m_oMessages);
+
+            // A section that fails stops the backup, which is reported as failed.
+            Execute("INSERT INTO Activity (GUID, CreateDate, Details) VALUES ('broken', 'not a date', '')");
+            Assert.Equal(1, Run(new[] { "backup-xml", sFile }));
+            Assert.Contains(m_oMessages, s => s.StartsWith("Cannot Backup the data into XML file"));
         }
 
         [Fact]
@@ -179,6 +190,26 @@ namespace BRATEZA.Archive.Tests
         }
 
         [Fact]
+        public void PanelWithoutRecordIdIsPassedOverAndShortRecordStopsTheImport()
+        {
+            string sFile = WorkFile("three.xml");
+            Run(new[] { "export-xml", sFile, AddPanel("A", "U", 5, DATA, 0), AddPanel("B", "U", 5, DATA, 0), AddPanel("C", "U", 5, DATA, 0) });
+            XmlDocument oXml = Load(sFile);
+            XmlNodeList oRecords = oXml.SelectNodes("/RPS/Panels/Panel/PanelData");
+            oRecords[0]["PanelID"].InnerText = "";
+            oRecords[2].RemoveChild(oRecords[2]["Status"]);
+            oXml.Save(sFile);
+            ResetDatabase();
+            License(5);
+
+            Assert.Equal(1, Run(new[] { "import-xml", sFile }));
+
+            Assert.Contains("Retry: imported 1, skipped 0", m_sOutput);
+            Assert.Equal("B", Rows(TableType.PanelViewTable, "")[0]["Name"]);
+            Assert.Single(Rows(TableType.PanelViewTable, ""));
+        }
+
+        [Fact]
         public void OlderXmlTakesPanelDataFromItsDataFile()
         {
             string sFile = WorkFile("old.xml");
@@ -263,7 +294,7 @@ namespace BRATEZA.Archive.Tests
         private static XmlDocument Load(string sFile)
         {
             XmlDocument oXml = new XmlDocument();
-            using (XmlTextReader oReader = new XmlTextReader(sFile))
+            using (XmlReader oReader = XmlReader.Create(sFile))
             {
                 oXml.Load(oReader);
             }
