@@ -105,11 +105,11 @@ namespace BRATEZA.Archive
 					xmlDoc.Load(xmlReader);
 					xmlReader.Close();
                 XmlNode xmlNode = xmlDoc.DocumentElement;
-					// A template with any other root is rejected and no file is written. The
-					// progress window stays open until the catch or the end of the method, because
-					// this return skips the Close call.
+					// A template with any other root is rejected, the progress window is closed
+					// and no file is written.
 					if (xmlNode.Name != "Historys")
 					{
+						oProgress.Close();
 						CMessageBox.Show(m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_7", "Not a valid History.def file"),
 							m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_4", "History Export"),
 							MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -319,8 +319,8 @@ namespace BRATEZA.Archive
 								}
 							}
 							// Every value, including the formatted date, is wrapped in double
-							// quotes and followed by a comma.
-							sRecord += "\"" + sColVal + "\",";
+							// quotes, with its own quotes doubled, and followed by a comma.
+							sRecord += "\"" + sColVal.Replace("\"", "\"\"") + "\",";
 						}
 						// This removes the single comma left after the last quoted value of the
 						// row.
