@@ -165,7 +165,7 @@ namespace BRATEZA.Archive
 
 			// The cast throws if the file has no VERSIONINFO entry, because the hashtable lookup
 			// then returns null.
-			if ( ReadItemString((int)((STOCEntry)m_oTOCEntry["VERSIONINFO"]).ItemNo, out m_oTOCTag.m_sVersionInfo) != 0 )
+			if ( ReadItemString(((STOCEntry)m_oTOCEntry["VERSIONINFO"]).ItemNo, out m_oTOCTag.m_sVersionInfo) != 0 )
 			{
 				throw new BRATEZAGeneralException(m_oResourceManger.GetResourceString("R5M_IMPORT_DSF_1", "Not a valid DSF file to import!"));
 			}
@@ -177,8 +177,6 @@ namespace BRATEZA.Archive
 
 			if(sExportFileType == "RAM2" || sExportFileType == "RAM3")
 			{
-				m_oDSFDATA = new Hashtable();
-
 				m_oDSFDATA = GetDataFromRAM2DSF();
 				m_bIsRAM2Import = true;
 				return;
@@ -254,7 +252,6 @@ namespace BRATEZA.Archive
 
 		private void SetDelimiterForVersion()
 		{
-			CResourceManger resourceManager = CResourceManger.GetInstance();
 			if (string.Compare(m_oTOCTag.m_sVersionInfo, BRATEZA_VERSION_TAG) < 0)
 			{
 				//This version of BRATEZA uses ';' for panel data and TOC and '\x0010' for notes.
@@ -389,7 +386,7 @@ namespace BRATEZA.Archive
 			
 			// Clears any notes left from earlier, so a panel with no notes row (or several) still
 			// gets a TOC entry, but with size 0.
-			m_oArrayPanelInfo[iIndex].PanelNotes = oPanelInfo;;
+			m_oArrayPanelInfo[iIndex].PanelNotes = oPanelInfo;
 			m_oArrayPanelInfo[iIndex].PanelNotes.byArray = null;
 			m_oArrayPanelInfo[iIndex].PanelNotes.SizeofPanelData = 0;
 
@@ -604,11 +601,11 @@ namespace BRATEZA.Archive
 				if (nItemNo < m_oTOCEntry.Count )
 				{
 					// This assumes the entries are stored in ascending offset order.
-					nLength = (long)m_oArrayTOCEntry[nItemNo].Offset - nStart ;
+					nLength = m_oArrayTOCEntry[nItemNo].Offset - nStart ;
 				}
 				else 
 				{
-					nLength = (long)m_oFileDescriptor.Offset - nStart;
+					nLength = m_oFileDescriptor.Offset - nStart;
 				}
 				if (nLength < 0 || nStart < 1 || nStart - 1 + nLength > m_oImportFileStream.Length)
 				{
@@ -830,7 +827,7 @@ namespace BRATEZA.Archive
 		
 		public void FillAccountData(string sGUID)
 		{
-			CAccountData oAccountData = CAccountData.Create();  ;
+			CAccountData oAccountData = CAccountData.Create();
 			oAccountData.GUID = sGUID;
 			oAccountData.PanelType = PanelType;
 			oAccountData.Name = Name;
@@ -852,12 +849,11 @@ namespace BRATEZA.Archive
 
 		/// <summary>
 		/// Increments the stored file counter and names the file from it as eight zero-padded
-		/// digits. For example, counter 41 gives "00000042.dat". The generated GUID is overwritten.
+		/// digits. For example, counter 41 gives "00000042.dat".
 		/// </summary>
 		public string CreatePIFFile()
 		{
-			string sDBDir = CGlobalSettings.GetDataBaseFolder();
-			string sFileGUID = "" ;
+			string sFileName = "" ;
 
 
 			
@@ -866,16 +862,14 @@ namespace BRATEZA.Archive
 			DataRow oRow = objDS.Rows[0];
 			CLottery oLottery = CLottery.Create();
 			oLottery.LoadData(oRow);
-			int iValue = (int)(oLottery.FileID + 1) ; 
+			int iValue = oLottery.FileID + 1 ; 
 			oLottery.FileID = iValue;
 			CDatabaseManager.GetInstance().SetRecord(DataType.LOTTERY,oLottery);
 			
-			sFileGUID = CUtility.GetGUID();
-			
-			sFileGUID = String.Format("{0,0:00000000}",iValue) + ".dat";  //* Added zeroes before the FileName
+			sFileName = String.Format("{0,0:00000000}",iValue) + ".dat";  //* Added zeroes before the FileName
 
-			PIFFileName = sFileGUID;
-			return sFileGUID ;
+			PIFFileName = sFileName;
+			return sFileName ;
 		}
 
 		public void ReadPifData(string sNewPIFFile)

@@ -550,7 +550,7 @@ namespace BRATEZA.Archive
             try
             {
                 CUOMData oRecord = (CUOMData)CDatabaseManager.GetInstance().GetRecord(DataType.UOMData,
-                                                                        new object[] { (string)oDataRow["GUID"].ToString() });
+                                                                        new object[] { oDataRow["GUID"].ToString() });
 
                 m_MyXmlWriter.WriteStartElement("UOMPanelSettings");
                 //Export ActionMask

@@ -89,7 +89,7 @@ namespace BRATEZA.Archive
                                      MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
-					oProgress.Text = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_5", "History Export to XML"); ;
+					oProgress.Text = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_5", "History Export to XML");
 					oProgress.ProgressText = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_6", "Exporting to XML...");
 					oProgress.ProgressValue = 0;
 					oProgress.ProgressMax = dtHistory.Rows.Count;
@@ -248,7 +248,7 @@ namespace BRATEZA.Archive
                                      MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
-					oProgress.Text = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_5", "History Export to XML"); ;
+					oProgress.Text = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_5", "History Export to XML");
 					oProgress.ProgressText = m_oResourceManager.GetResourceString("R5M_HIST_EXPORT_6", "Exporting to XML...");
 					oProgress.ProgressValue = 0;
 					oProgress.ProgressMax = dtHistory.Rows.Count;

@@ -157,8 +157,7 @@ namespace BRATEZA.Archive
 
                     if (!document.IsRam2Import)
                     {
-                        string sPanelData2 = document.GetPanelData(iIndex);
-                        sPanelData = sPanelData2.Split(document.Delimiter);
+                        sPanelData = document.GetPanelData(iIndex).Split(document.Delimiter);
 
                         try
                         {
@@ -378,7 +377,7 @@ namespace BRATEZA.Archive
                             string sDescription = document.Description;
                             document.ReadPifData(sPifFileName);
 
-                            m_oViperLegacy.ImportRAMII(sFileName, (int)document.PanelType,
+                            m_oViperLegacy.ImportRAMII(sFileName, document.PanelType,
                                                          sPifFileName, sPifDefinition, ref sDescription,
                                                          ref sAccountIds);
 
@@ -500,8 +499,6 @@ namespace BRATEZA.Archive
         /// <param name="sPifFileName">sPifFileName</param>
 			private void FillAccountData(string[] sPanelData, ref string sPanelGUID, ref string sPifFileName)
         {
-            string sPifPath = CGlobalSettings.GetDataBaseFolder();
-
             DataTable dtRam_app = CDatabaseManager.GetInstance().GetDataTable(TableType.LOTTERY_DATA);
             DataRow dr = dtRam_app.Rows[0];
             CLottery lottery = CLottery.Create();

@@ -216,7 +216,7 @@ namespace BRATEZA.Archive
 
 
                     DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                            ((TableType.TABLE_ACCOUNT_FILE));
+                            (TableType.TABLE_ACCOUNT_FILE);
                     DataRow[] foundRows;
                     // Single quotes are doubled because DataTable.Select takes a string literal in
                     // quotes. "O'Hare" becomes 'O''Hare'.
@@ -337,8 +337,6 @@ namespace BRATEZA.Archive
                         {
                             if (!bPanelNotInDd)
                             {
-                                ArrayList objList = new ArrayList();
-                                objList.Add(strFieldData[2]);
                                 if (bPanelImported)
                                     DeletePanelByName(strFieldData[2], "U");
                                 else
@@ -691,7 +689,7 @@ namespace BRATEZA.Archive
             ref int nEntId)
         {
             DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                ((TableType.TABLE_LOTTERY));
+                (TableType.TABLE_LOTTERY);
             // Rows[0] throws if the counter table has no rows.
             DataRow oDataRow = oDataTable.Rows[0];
             CLottery oDbLic = CLottery.Create();
@@ -720,7 +718,7 @@ namespace BRATEZA.Archive
             ref int nNewId, int nEntId)
         {
             DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                ((TableType.TABLE_LOTTERY));
+                (TableType.TABLE_LOTTERY);
             DataRow oDataRow = oDataTable.Rows[0];
             CLottery oDbLic = CLottery.Create();
             oDbLic.LoadData(oDataRow);
@@ -756,7 +754,7 @@ namespace BRATEZA.Archive
         private void FillHolidayData(string[] strHolidayData, ref int nNewId, int nEntId)
         {
             DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                ((TableType.TABLE_LOTTERY));
+                (TableType.TABLE_LOTTERY);
             DataRow oDataRow = oDataTable.Rows[0];
             CLottery oDbLic = CLottery.Create();
             oDbLic.LoadData(oDataRow);
@@ -790,7 +788,7 @@ namespace BRATEZA.Archive
             ref int nNewId, int nEntId)
         {
             DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                ((TableType.TABLE_LOTTERY));
+                (TableType.TABLE_LOTTERY);
             DataRow oDataRow = oDataTable.Rows[0];
             CLottery oDbLic = CLottery.Create();
             oDbLic.LoadData(oDataRow);
@@ -837,7 +835,7 @@ namespace BRATEZA.Archive
             ref int nNewId, int nEntId)
         {
             DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                ((TableType.TABLE_LOTTERY));
+                (TableType.TABLE_LOTTERY);
             DataRow oDataRow = oDataTable.Rows[0];
             CLottery oDbLic = CLottery.Create();
             oDbLic.LoadData(oDataRow);
@@ -858,7 +856,7 @@ namespace BRATEZA.Archive
             oUserGrpData.Description = strUserGrpData[2];
             // Authority goes through short.Parse, so values over 32767 throw even though the
             // property takes an int.
-            oUserGrpData.Authority = (int)short.Parse(strUserGrpData[3]);
+            oUserGrpData.Authority = short.Parse(strUserGrpData[3]);
 
             CDatabaseManager.GetInstance().InsertRecord
                 (DataType.USER_GROUP, oUserGrpData);
@@ -1027,10 +1025,9 @@ namespace BRATEZA.Archive
         private void FillAccountData(string[] strPanelData, 
             ref string sPanelGUID, ref string sPifFileName)
         {
-            string sDBPath = CGlobalSettings.GetDataBaseFolder();
             string sOrigGUID;
             DataTable oDataTable = CDatabaseManager.GetInstance().GetDataTable
-                ((TableType.TABLE_LOTTERY));
+                (TableType.TABLE_LOTTERY);
             DataRow oDataRow = oDataTable.Rows[0];
             CLottery oDataLottery = CLottery.Create();
             oDataLottery.LoadData(oDataRow);
