@@ -51,7 +51,7 @@ namespace BRATEZA.Archive
 		
 		private string				m_sDelimiterPanel;
 		private string				m_sDelimiterTOCEntry;
-		private int					m_lOffset;
+		private int					m_iOffset;
 
 		private string				m_sImportFilename;
 		private string				m_sPanelGUID = "";
@@ -92,7 +92,7 @@ namespace BRATEZA.Archive
 			m_sDelimiterPanelNotes = BRATEZA.DataStorage.CDataStorage.PANEL_DATA_DELIMITER;
 			m_sDelimiterTOCEntry = BRATEZA.DataStorage.CDataStorage.PANEL_DATA_DELIMITER;
 			// Offset for BRATEZA version tag starts at 9 because descriptor will always be 8 bytes and TOC tag starts after.
-			m_lOffset = 9;
+			m_iOffset = 9;
 
 			m_oResourceManger = CResourceManger.GetInstance();
 		}
@@ -444,8 +444,8 @@ namespace BRATEZA.Archive
 		/// </summary>
 		private void AddToTOC(int iIndex, object oPanelInfo, int iSizeInbytes)
 		{
-			m_oArrayTOCEntry[iIndex].Offset = m_lOffset;
-			m_lOffset += iSizeInbytes; 
+			m_oArrayTOCEntry[iIndex].Offset = m_iOffset;
+			m_iOffset += iSizeInbytes; 
 		}
 
 		/// <summary>
@@ -460,8 +460,8 @@ namespace BRATEZA.Archive
 			StringBuilder strBuilder = new StringBuilder();
 			strBuilder.Append( m_oTOCTag.m_sVersionInfo);
 			m_oTOCTag.byArray = ascii.GetBytes(strBuilder.ToString() + m_sDelimiterPanel );
-			m_oTOCTag.Offset = m_lOffset;
-			m_lOffset += m_oTOCTag.byArray.Length;
+			m_oTOCTag.Offset = m_iOffset;
+			m_iOffset += m_oTOCTag.byArray.Length;
 
 			for (int i = 0; i < m_oArrayTOCEntry.Length; i++)
 			{
@@ -484,7 +484,7 @@ namespace BRATEZA.Archive
 
 			m_oFileDescriptor.NumberOfTOCEntries = m_oArrayTOCEntry.Length;
 			// The TOC offset is 1-based and sits just after the version tag block.
-			m_oFileDescriptor.Offset = m_lOffset;
+			m_oFileDescriptor.Offset = m_iOffset;
 			FileStream fileStream = new FileStream(sExportFileName, FileMode.Create, FileAccess.Write);
 			BinaryWriter writerObject =  new BinaryWriter(fileStream);
 			writerObject.Write(m_oFileDescriptor.NumberOfTOCEntries);

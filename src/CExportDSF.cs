@@ -104,8 +104,8 @@ namespace BRATEZA.Archive
                     // These rows are filtered by the same GUID as in the combined filter above, so
                     // across the loop they add up to the iCalcedPanelNumber rows allocated
                     // earlier.
-                    DataRow[] accouedforRow = dtAccountedForTable.Select("PanelGUID = '" + m_oPanelList[i].ToString() + "'");
-                    DsfDocument.SetPanelAccount(accouedforRow);
+                    DataRow[] accountedForRow = dtAccountedForTable.Select("PanelGUID = '" + m_oPanelList[i].ToString() + "'");
+                    DsfDocument.SetPanelAccount(accountedForRow);
 
                     // ProgressMax equals the panel count, so one step per panel fills the bar
                     // exactly.

@@ -587,10 +587,10 @@ namespace BRATEZA.Archive
                 // PanelData has 42 names, so copying the first 42 takes in every column up to and
                 // including Status. The loop that pads the remaining names with empty elements
                 // only writes something if PanelData grows past 42 entries.
-                int nActionMaskIndex = 42;
-                string[] strArr = new string[nActionMaskIndex];
+                int nExportFieldCount = 42;
+                string[] strArr = new string[nExportFieldCount];
 
-                for (nCount = 0; nCount < nActionMaskIndex; nCount++)
+                for (nCount = 0; nCount < nExportFieldCount; nCount++)
                     strArr[nCount] = arrNames[nCount];
 
                 this.FillXMLData(strArr, oDataRow);

@@ -53,7 +53,7 @@ namespace BRATEZA.Archive
             {
                 // This array is replaced by the split panel record for each non-RAM2 panel.
                 string[] sPanelData = new string[100];
-                bool bDuplicateGUID = false;
+                bool bNameChanged = false;
                 string sNewPanelName = "";
 
                 string[] sPanelNotesData;
@@ -61,7 +61,7 @@ namespace BRATEZA.Archive
                 int iCounter;
                 string sSiteKey = "";
                 string sPifFileName = "";
-                string sRlrKey;
+                string sRefPanelGUID;
                 int iNoOfPanelsImported = 0;
                 int iNoOfTemplatesRestored = 0;
 
@@ -148,7 +148,7 @@ namespace BRATEZA.Archive
                 {
                     oProgress.ProgressValue += 1;
                     bSkip = false;
-                    bDuplicateGUID = false;
+                    bNameChanged = false;
                     bDuplicate = false;
                     sNewName = "";
                     sNewPanelName = "";
@@ -222,7 +222,7 @@ namespace BRATEZA.Archive
                                                                TableType.ACCOUNT_TABLE, sNewPanelName);
                             if (bDuplicate == true)
                             {
-                                if (bDuplicateGUID)
+                                if (bNameChanged)
                                 {
                                     sNewName = sNewPanelName;
                                 }
@@ -237,7 +237,7 @@ namespace BRATEZA.Archive
                                                                    TableType.TEMPLATE_TABLE, sNewPanelName);
 										  if(bDuplicate == true)
 										  {
-											  if(bDuplicateGUID)
+											  if(bNameChanged)
 											  {
 												  sNewName = sNewPanelName;
 											  }
@@ -293,7 +293,7 @@ namespace BRATEZA.Archive
 
                                     // Setting this flag makes the next passing check record the
                                     // new name for the "imported as" log line.
-                                    bDuplicateGUID = true;
+                                    bNameChanged = true;
                                     break;
 
                                 case ChangeImportPanelNameResults.Cancel:
@@ -352,11 +352,11 @@ namespace BRATEZA.Archive
 
                             for (iCounter = 0; iCounter < document.NumberOfPanelAccounts; iCounter++)
                             {
-                                sPanelAccounts = document.GetPanelAccounts(iCounter, out sRlrKey).Split(document.Delimiter);
+                                sPanelAccounts = document.GetPanelAccounts(iCounter, out sRefPanelGUID).Split(document.Delimiter);
 
                                 // Only account records whose key matches this panel's site key are
                                 // attached to it.
-                                if (sRlrKey == sSiteKey)
+                                if (sRefPanelGUID == sSiteKey)
                                 {
                                     WriteAccountNotes(sPanelAccounts, sPanelId);
                                 }
@@ -390,7 +390,7 @@ namespace BRATEZA.Archive
                         if (bIsPanel == true)
                         {
                             iNoOfPanelsImported++;
-                            if (bDuplicate && bDuplicateGUID)
+                            if (bDuplicate && bNameChanged)
                             {
                                 if (!Restore)
                                 {
@@ -420,7 +420,7 @@ namespace BRATEZA.Archive
 										iNoOfTemplatesRestored ++;
 									}
 
-                            if (bDuplicateGUID && bDuplicate)
+                            if (bNameChanged && bDuplicate)
                             {
                                 impFile.WriteLine("\t\tThe Template " + sOrigPanelName + " was imported as " + sNewName + ".");
                             }

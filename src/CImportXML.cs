@@ -77,8 +77,8 @@ namespace BRATEZA.Archive
         public override DialogResult ImportData(string sFileName)
         {
             bool bDupCheck = false;
-            bool bRet = false;
-            string[] strPanelData = new string[3];
+            bool bPifDataInXml = false;
+            string[] strPanelNotesData = new string[3];
             string[] strPnlAcctsData = new string[2];
             bool bPanelImported = false;
             int iPanelCount = 0;
@@ -144,7 +144,7 @@ namespace BRATEZA.Archive
                 oProgress.ProgressMax = PROGRESS_MAX;
                 oProgress.Show();
 
-                bRet = false;
+                bPifDataInXml = false;
 
                 //Read XML
                 ReadLines(oXmlTextReader, 5);
@@ -160,17 +160,17 @@ namespace BRATEZA.Archive
                     ImportHistory = true;
                     return DialogResult.Cancel;
                 }
-                // Files carrying ExportVersion embed panel data as hex inside the XML, so bRet
-                // picks ReadPifData. Without it the bytes are read from a companion ".Data" file
-                // at an offset stored in the XML.
+                // Files carrying ExportVersion embed panel data as hex inside the XML, so
+                // bPifDataInXml picks ReadPifData. Without it the bytes are read from a companion
+                // ".Data" file at an offset stored in the XML.
                 if (oXmlTextReader.Name == "ExportVersion")
                 {
                     oXmlTextReader.Read();
                     xmlVersion = oXmlTextReader.Value;
-                    bRet = true;
+                    bPifDataInXml = true;
                 }
                 else
-                    bRet = false;
+                    bPifDataInXml = false;
 
                 //check which version is importing
                 bool bVersion = false;//If xmlversion>5.9.1 check for the UOM nodes 
@@ -248,9 +248,9 @@ namespace BRATEZA.Archive
                         continue;
                     }
 
-                    string strOrigPnlName = "";
+                    string strNewPanelGUID = "";
 
-                    string strOrigGUID = strFieldData[18];
+                    string strPifFileName = strFieldData[18];
                     bool bPanelNotInDd = true;
                     bool bSkip = false;
                     bool bTemplateSkipped = false;
@@ -417,11 +417,10 @@ namespace BRATEZA.Archive
                         continue;
                     }
 
-                    // The two ref arguments come back with new meanings. After this call
-                    // strOrigPnlName holds the newly generated panel GUID and strOrigGUID holds
-                    // the panel data file name. The notes, accounts, UOM settings and the panel
-                    // data readers below all depend on that swap.
-                    FillAccountData(strFieldData, ref strOrigPnlName, ref strOrigGUID);
+                    // After this call strNewPanelGUID holds the newly generated panel GUID and
+                    // strPifFileName the new panel data file name. The notes, accounts, UOM
+                    // settings and the panel data readers below all depend on them.
+                    FillAccountData(strFieldData, ref strNewPanelGUID, ref strPifFileName);
 
                     UpdateProgress(oProgress);
 
@@ -429,10 +428,10 @@ namespace BRATEZA.Archive
                     // panel record.
                     oXmlTextReader.Read();
 
-                    if (bRet)
-                        ReadPifData(oXmlTextReader, strOrigGUID);
+                    if (bPifDataInXml)
+                        ReadPifData(oXmlTextReader, strPifFileName);
                     else
-                        ReadPifFile(oXmlTextReader, strOrigGUID, sFileName.Substring(0, sFileName.Length - 4) + ".Data");
+                        ReadPifFile(oXmlTextReader, strPifFileName, sFileName.Substring(0, sFileName.Length - 4) + ".Data");
 
                     // Panel data must be consumed first because the readers below only move
                     // forward.
@@ -449,11 +448,11 @@ namespace BRATEZA.Archive
                         for (int i = 0; i < 3; i++)
                         {
 
-                            strPanelData[i] = ReadNextElement(oXmlTextReader);
+                            strPanelNotesData[i] = ReadNextElement(oXmlTextReader);
 
                         }
 
-                        WritePanelNotes(strPanelData, strOrigPnlName);
+                        WritePanelNotes(strPanelNotesData, strNewPanelGUID);
 
                         // This skips the closing tag and the whitespace around it, three nodes, to
                         // reach the next sibling.
@@ -474,7 +473,7 @@ namespace BRATEZA.Archive
                             strPnlAcctsData[i] = ReadNextElement(oXmlTextReader);
                         }
 
-                        WriteAccountNotes(strPnlAcctsData, strOrigPnlName);
+                        WriteAccountNotes(strPnlAcctsData, strNewPanelGUID);
 
                         ReadLines(oXmlTextReader, 3);
 
@@ -493,7 +492,7 @@ namespace BRATEZA.Archive
                         string sActionMask = ReadNextElement(oXmlTextReader);
                         string sPanelTypeId = ReadNextElement(oXmlTextReader);
 
-                        WriteUOMPanelSettings(sActionMask, sPanelTypeId, strOrigPnlName);
+                        WriteUOMPanelSettings(sActionMask, sPanelTypeId, strNewPanelGUID);
                     }
                     
 
@@ -1861,47 +1860,47 @@ namespace BRATEZA.Archive
                 sVersionOneTokens = sVersion1.Split('.');
                 sVersionTwoTokens = sVersion2.Split('.');
 
-                int sResult = -2;
+                int iResult = -2;
 
                 if ((sVersionOneTokens.Length == 3) && (sVersionTwoTokens.Length == 3))
                 {
                     if (int.Parse(sVersionOneTokens[0]) > int.Parse(sVersionTwoTokens[0]))
                     {
-                        sResult = 1;
+                        iResult = 1;
                     }
                     else if (int.Parse(sVersionOneTokens[0]) == int.Parse(sVersionTwoTokens[0]))
                     {
                         if (int.Parse(sVersionOneTokens[1]) > int.Parse(sVersionTwoTokens[1]))
                         {
-                            sResult = 1;
+                            iResult = 1;
                         }
                         else if (int.Parse(sVersionOneTokens[1]) == int.Parse(sVersionTwoTokens[1]))
                         {
                             if (int.Parse(sVersionOneTokens[2]) > int.Parse(sVersionTwoTokens[2]))
                             {
-                                sResult = 1;
+                                iResult = 1;
                             }
                             else if (int.Parse(sVersionOneTokens[2]) == int.Parse(sVersionTwoTokens[2]))
                             {
-                                sResult = 0; //both version are same
+                                iResult = 0; //both version are same
                             }
                             else
                             {
-                                sResult = -1;
+                                iResult = -1;
                             }
                         }
                         else
                         {
-                            sResult = -1;
+                            iResult = -1;
                         }
                     }
                     else
                     {
-                        sResult = -1;
+                        iResult = -1;
                     }
                 }
 
-                return sResult;
+                return iResult;
             }
             catch
             {
