@@ -16,14 +16,9 @@ namespace BRATEZA.Archive
 	/// </summary>
 	public class CExportDSF:CExport
 	{
-        #region Data Memebers
-        private CResourceManger m_oResourceManger;
-        #endregion
-        
         #region Constrcutor
         public CExportDSF()
 		{
-            m_oResourceManger = CResourceManger.GetInstance();
 		}
         #endregion
 
@@ -124,11 +119,11 @@ namespace BRATEZA.Archive
                 {
                     // The export log records only the panel count. The backup log below records
                     // templates as well.
-                    CActivityTypeSettings.GetInstance().WriteToActivity(eActivityTypesID.DSF_EXPORT,LoggedUser,m_oResourceManger.GetResourceString("R5M_EXPORT_DSF_3","No. of panels exported: ")+iPanelCount.ToString());
+                    CActivityTypeSettings.GetInstance().WriteToActivity(eActivityTypesID.DSF_EXPORT,LoggedUser,m_oResourceManager.GetResourceString("R5M_EXPORT_DSF_3","No. of panels exported: ")+iPanelCount.ToString());
                 }
                 else
                 {
-                    CActivityTypeSettings.GetInstance().WriteToActivity(eActivityTypesID.DSF_EXPORT,LoggedUser,m_oResourceManger.GetResourceString("R5M_EXPORT_DSF_4","No. of panels BackedUp: ")+iPanelCount.ToString()+" and  No.of templates BackedUp: "+iTemplateCount.ToString());
+                    CActivityTypeSettings.GetInstance().WriteToActivity(eActivityTypesID.DSF_EXPORT,LoggedUser,m_oResourceManager.GetResourceString("R5M_EXPORT_DSF_4","No. of panels BackedUp: ")+iPanelCount.ToString()+" and  No.of templates BackedUp: "+iTemplateCount.ToString());
                 }
             }
             catch (Exception ex)

@@ -138,7 +138,6 @@ namespace BRATEZA.Archive
 
         #region Class Variables
 
-        CResourceManger m_oResourceManger;
         /// <summary>
         /// This writer is created new on each ExportData call and shared by all the export helpers
         /// while that call runs.
@@ -171,7 +170,6 @@ namespace BRATEZA.Archive
         //Read Database Folder from Configuration file to store .pif and database files 
         public CExportXML()
         {
-            m_oResourceManger = CResourceManger.GetInstance();
             m_sDataBaseFolder = CGlobalSettings.GetDataBaseFolder();
         }
         //Export data with Xml elements <elements></elements>
@@ -463,14 +461,14 @@ namespace BRATEZA.Archive
             // includes the template count.
             if (BackUp == false)
             {
-                string sNoOfPanelsExported = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_8", "No. of panels exported: ") + " " + m_nPanelExpCount.ToString();
+                string sNoOfPanelsExported = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_8", "No. of panels exported: ") + " " + m_nPanelExpCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNoOfPanelsExported);
             }
             else
             {
-                string sNoOfPanelsExported = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_8", "No. of panels exported: ") + " " + m_nPanelExpCount.ToString()+ " " +
-                                              m_oResourceManger.GetResourceString("R5M_EXPORT_XML_10", "and  No.of templates exported: ") + " "+m_nTemplateExpCount.ToString();
+                string sNoOfPanelsExported = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_8", "No. of panels exported: ") + " " + m_nPanelExpCount.ToString()+ " " +
+                                              m_oResourceManager.GetResourceString("R5M_EXPORT_XML_10", "and  No.of templates exported: ") + " "+m_nTemplateExpCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNoOfPanelsExported);
             
@@ -749,7 +747,7 @@ namespace BRATEZA.Archive
                 m_MyXmlWriter.Flush();
 
                 int numberOfOperator = nRecordsCount - 1;
-                string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_11", "No. of operators backed up: ") + " " + numberOfOperator.ToString();
+                string sNumOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_11", "No. of operators backed up: ") + " " + numberOfOperator.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNumOfRecords);
             }
@@ -793,7 +791,7 @@ namespace BRATEZA.Archive
                 m_MyXmlWriter.WriteEndElement();
                 m_MyXmlWriter.Flush();
 
-                string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_12", "No. of DataLock records backed up: ") + " " + nRecordsCount.ToString();  
+                string sNumOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_12", "No. of DataLock records backed up: ") + " " + nRecordsCount.ToString();  
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNumOfRecords);
             }
@@ -827,7 +825,7 @@ namespace BRATEZA.Archive
 
                     m_MyXmlWriter.WriteEndElement();
                     m_MyXmlWriter.WriteEndElement();
-                    string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_14", "No. of Activities backed up: ") + " " + nRecordsCount.ToString();
+                    string sNumOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_14", "No. of Activities backed up: ") + " " + nRecordsCount.ToString();
                     CActivityTypeSettings.GetInstance().WriteToActivity
                                                        (eActivityTypesID.DatabaseExported, LoggedUser, sNumOfRecords);
                     return;
@@ -851,7 +849,7 @@ namespace BRATEZA.Archive
 
                 m_MyXmlWriter.WriteEndElement();
                 m_MyXmlWriter.Flush();
-                string sTemp = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_14", "No. of Activities backed up: ") + " " + nRecordsCount.ToString();
+                string sTemp = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_14", "No. of Activities backed up: ") + " " + nRecordsCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sTemp);
             }
@@ -885,7 +883,7 @@ namespace BRATEZA.Archive
 
                     m_MyXmlWriter.WriteEndElement();
                     m_MyXmlWriter.WriteEndElement();
-                    string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_13", "No. of History records  backed up: ") + " " + nRecordsCount.ToString();
+                    string sNumOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_13", "No. of History records  backed up: ") + " " + nRecordsCount.ToString();
                     CActivityTypeSettings.GetInstance().WriteToActivity
                                                        (eActivityTypesID.DatabaseExported, LoggedUser, sNumOfRecords);
                     return;
@@ -908,7 +906,7 @@ namespace BRATEZA.Archive
 
                 m_MyXmlWriter.WriteEndElement();
                 m_MyXmlWriter.Flush();
-                string sNoOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_13", "No. of History records  backed up: ") + " " + nRecordsCount.ToString();
+                string sNoOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_13", "No. of History records  backed up: ") + " " + nRecordsCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNoOfRecords);
             }
@@ -942,7 +940,7 @@ namespace BRATEZA.Archive
 
                     m_MyXmlWriter.WriteEndElement();
                     m_MyXmlWriter.WriteEndElement();
-                    string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_15", "No. of Time Window records  backed up: ") + " " + nRecordsCount.ToString();
+                    string sNumOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_15", "No. of Time Window records  backed up: ") + " " + nRecordsCount.ToString();
                     CActivityTypeSettings.GetInstance().WriteToActivity
                                                        (eActivityTypesID.DatabaseExported,LoggedUser, sNumOfRecords);
                     return;
@@ -965,7 +963,7 @@ namespace BRATEZA.Archive
 
                 m_MyXmlWriter.WriteEndElement();
                 m_MyXmlWriter.Flush();
-                string sNoOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_15", "No. of Time Window records  backed up: ") + " " + nRecordsCount.ToString();
+                string sNoOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_15", "No. of Time Window records  backed up: ") + " " + nRecordsCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNoOfRecords);
             }
@@ -1008,7 +1006,7 @@ namespace BRATEZA.Archive
 
                 m_MyXmlWriter.WriteEndElement();
                 m_MyXmlWriter.Flush();
-                string sNumOfRecords = m_oResourceManger.GetResourceString("R5M_EXPORT_XML_24", "No. of Security records backed up: ") + " " + nRecordsCount.ToString();
+                string sNumOfRecords = m_oResourceManager.GetResourceString("R5M_EXPORT_XML_24", "No. of Security records backed up: ") + " " + nRecordsCount.ToString();
                 CActivityTypeSettings.GetInstance().WriteToActivity
                                                    (eActivityTypesID.DatabaseExported, LoggedUser, sNumOfRecords);
             }
