@@ -1296,7 +1296,7 @@ namespace BRATEZA.Archive
             {
                 oProgress.ProgressValue = 0;
                 int iDataLockcount = 0;
-                ReadTillString(oXmlTextReader, "DataLockData");
+                ReadTillString(oXmlTextReader, "DataLockData", "Activities");
 
                 while (oXmlTextReader.Name == "DataLockData")
                 {

@@ -127,6 +127,16 @@ namespace BRATEZA.Archive.Tests
             Assert.Equal(Rows(TableType.PanelViewTable, "Name = 'Shop'")[0]["GUID"], oHistory["PanelGUID"]);
             Assert.Single(Rows(TableType.ActivityReportTable, "Details = 'No. of panels exported:  1 and  No.of templates exported:  1'"));
             Assert.Contains("The Template Template was restored.", ImportLog());
+
+            // A backup without data locks has no DataLock element; the sections after it still restore.
+            Execute("DELETE FROM DataLock");
+            Run(new[] { "backup-xml", sFile });
+            ResetDatabase();
+            License(5);
+            Assert.Equal(0, Run(new[] { "restore-xml", sFile }, "OK"));
+            Assert.Single(Rows(TableType.HistoryReportTable, "EventName = 'Alarm'"));
+            Assert.Single(Rows(TableType.TimeWindowsViewTable, "Name = 'Night'"));
+            Assert.Single(Rows(TableType.SecurityTable, "SecurityName = 'Installer'"));
         }
         #endregion
 
